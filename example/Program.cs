@@ -58,13 +58,22 @@ public static class Program
                 return "no title screen to press " + word[0] + " on\n";
             }
             TitleScene_Controller title = GameObject.Find( "TitleScene" ).GetComponent<TitleScene_Controller>();
-            if( word[0] == "new" )
+
+            // A button's exception is logged, as the engine's event system does
+            try
             {
-                title.Beginning();
+                if( word[0] == "new" )
+                {
+                    title.Beginning();
+                }
+                else
+                {
+                    title.Continuation();
+                }
             }
-            else
+            catch( Exception exception )
             {
-                title.Continuation();
+                Debug.LogException( exception );
             }
             Run( 1 );
         }

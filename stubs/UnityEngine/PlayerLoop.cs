@@ -151,7 +151,15 @@ namespace UnityEngine
             MethodInfo info = behaviour.GetType().GetMethod( method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic );
             if( info != null )
             {
-                info.Invoke( behaviour, BindingFlags.DoNotWrapExceptions, null, args, null );
+                // A script's exception is logged, and the other scripts still run
+                try
+                {
+                    info.Invoke( behaviour, BindingFlags.DoNotWrapExceptions, null, args, null );
+                }
+                catch( Exception exception )
+                {
+                    Debug.LogException( exception );
+                }
             }
         }
     }

@@ -146,4 +146,13 @@ namespace UnityEngine
             quitting = true;
         }
     }
+
+    public static class Debug
+    {
+        // The engine logs a script's exception to its console and goes on with the frame
+        public static void LogException( Exception exception )
+        {
+            Console.Error.WriteLine( exception.GetType().Name + ": " + exception.Message );
+        }
+    }
 }
