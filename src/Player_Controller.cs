@@ -324,6 +324,12 @@ public class Player_Controller : MonoBehaviour
 				// ミスしたから止めた表示にする
 				Status_Controller.Show_Miss();
 
+				// キーを離していたら、今の画像の向きでミスを表示する
+				if( Pacco_Dir < 0 )
+				{
+					Pacco_Dir = System.Array.IndexOf( Pacco, GetComponent<SpriteRenderer>().sprite );
+				}
+
 				// ミスしたフラグを設定
 				StageMissFlag = 1;
 			}

@@ -44,8 +44,9 @@ public class TitleScene_Controller : MonoBehaviour
     // セーブファイル読み込み
     private void SaveDataRead()
     {
-        // A file shorter than 11 bytes makes the reads throw rather than reach the checks below.
-        BinaryReader read = new BinaryReader( File.OpenRead( save_path ) );
+        // A file shorter than 11 bytes makes the reads throw rather than reach the checks below; the
+        // using declaration still closes the file then.
+        using BinaryReader read = new BinaryReader( File.OpenRead( save_path ) );
 
         // シグネチャ読み込み
         char[] type = read.ReadChars( 8 );

@@ -90,10 +90,13 @@ public class GameTests : IDisposable
         Assert.True( Application.quitting );
     }
 
-    [Fact]
-    public void NewGame_ResetsTheSaveAndLoadsStage01()
+    // A save cut short, which the title fails to read, is written over too
+    [Theory]
+    [InlineData( 11 )]
+    [InlineData( 9 )]
+    public void NewGame_ResetsTheSaveAndLoadsStage01( int saveLength )
     {
-        Start( Save( 4 ) );
+        Start( Save( 4 ).Take( saveLength ).ToArray() );
         Program.Do( "new" );
 
         Assert.Equal( "Stage01", Scene );
@@ -223,6 +226,14 @@ public class GameTests : IDisposable
         Assert.False( Label( "Miss_Text" ).enabled );
         Assert.True( Label( "StageTitle_Text" ).enabled );
         Assert.Equal( 0, Player_Controller.StageMissFlag );
+
+        // Sliding into the enemy with no key held still shows the miss sprite of the last facing
+        GameObject.FindGameObjectsWithTag( "Enemy" )[1].GetComponent<Enemy_Controller>().MoveType = 12;
+        Program.Do( "wait 152" );
+        Program.Do( "down 70" );
+        Program.Do( "wait 60" );
+        Assert.True( Label( "Miss_Text" ).enabled );
+        Assert.Equal( "Pacco_Miss_Down", Sprite );
     }
 
     [Theory]
