@@ -34,12 +34,9 @@ public class Status_Controller : MonoBehaviour
 
 		// Reads values set by Player_Controller.Start; this depends on that Start running first,
 		// or the cake count could still hold the previous stage's value.
-		int temp_CakeNum = Player_Controller.Stage_CakeNum;
-		int temp_StageID = Player_Controller.Stage_ID;
-
 		// ゲーム開始前に描画
-		Text_StageID.GetComponent<Text>().text = "ステージ " + temp_StageID.ToString( "D2" );
-		Text_CakeNum.GetComponent<Text>().text = "のこり " + temp_CakeNum.ToString( "D2" );
+		Text_StageID.GetComponent<Text>().text = "ステージ " + Player_Controller.Stage_ID.ToString( "D2" );
+		Text_CakeNum.GetComponent<Text>().text = "のこり " + Player_Controller.Stage_CakeNum.ToString( "D2" );
 	}
 
 	// スタティック関数 - ケーキの数の表示を更新する
