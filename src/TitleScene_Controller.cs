@@ -133,35 +133,34 @@ public class TitleScene_Controller : MonoBehaviour
         // Reads the file again, so changes made since the title screen opened are picked up.
         SaveDataRead();
 
-        int temp = stage;
-        Player_Controller.Stage_ID = temp;
+        Player_Controller.Stage_ID = stage;
         // Stage 0 is treated as stage 1, and anything from 6 up opens the last stage, including
         // the 6 written after the ending.
-        if( temp == 0 )
+        if( stage == 0 )
         {
             SceneManager.LoadScene( "Stage01" );        // ステージ01小 
         }
-        else if( temp == 1 )
+        else if( stage == 1 )
         {
             SceneManager.LoadScene( "Stage01" );        // ステージ01小 
         }
-        else if( temp == 2 )
+        else if( stage == 2 )
         {
             SceneManager.LoadScene( "Stage02" );        // ステージ02小 
         }
-        else if( temp == 3 )
+        else if( stage == 3 )
         {
             SceneManager.LoadScene( "Stage03" );        // ステージ03小 
         }
-        else if( temp == 4 )
+        else if( stage == 4 )
         {
             SceneManager.LoadScene( "Stage04" );        // ステージ04小 
         }
-        else if( temp == 5 )
+        else if( stage == 5 )
         {
             SceneManager.LoadScene( "Stage05" );        // ステージ05小 
         }
-        else if( temp >= 6 )
+        else if( stage >= 6 )
         {
             SceneManager.LoadScene( "Stage06" );        // ステージ06小 
         }
